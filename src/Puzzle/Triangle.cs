@@ -10,6 +10,18 @@ internal struct Piece
     internal int Max { get { return max; } set { max = value; } }
     internal int Result { get { return result; } set { result = value; } }
     internal int Start { get { return start; } set { start = value; } }
+    internal void SetShape(ShapeKind kind) { orientation = kind; }
+    internal ShapeKind Type() { return orientation; }
+    internal void SetSize(int size) { max = size; }
+    // How many copies of this kind Shuffle deals.
+    internal void SetSpeed(int speed) { result = speed; }
+    internal void SetPoints(int points) { start = points; }
+    internal int ShapeScore() { return start; }
+    /// <summary>
+    /// A stick's length or a polygon's or star's width, drawn anew on each call, from half the
+    /// size up to the whole of it.
+    /// </summary>
+    internal int RandomWidth() { return System.Random.Shared.Next(max / 2, max + 1); }
 }
 internal struct Board
 {
@@ -18,6 +30,11 @@ internal struct Board
     internal int Step { get { return step; } set { step = value; } }
     internal int Result { get { return result; } set { result = value; } }
     internal Piece[] Pieces { get { return pieces; } set { pieces = value; } }
+    // The level's time limit in seconds is held in step.
+    internal void SetTime(int time) { step = time; }
+    internal int GetTimeLimit() { return step; }
+    internal void SetPieces(Piece[] pieces) { this.pieces = pieces; }
+    internal System.Collections.Generic.List<Piece> GeneratePolySchedule() { return Shuffle(); }
     /// <summary>
     /// Expands each piece kind into Result single copies, then deals them in random order; a kind
     /// with Result zero or below adds nothing, and an empty Pieces array gives an empty list.

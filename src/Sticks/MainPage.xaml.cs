@@ -289,7 +289,7 @@ namespace Sticks
 
                             // Only Type 0 pieces, the image sticks, fade out on a timer. Once
                             // faded they are removed and the level-end check runs.
-                            if ((int)(rectangle.Tag as Piece).Type() == 0)
+                            if ((int)((Piece)rectangle.Tag).Type() == 0)
                             {
 
                                 DoubleAnimationUsingKeyFrames animation = new DoubleAnimationUsingKeyFrames();
@@ -477,8 +477,8 @@ namespace Sticks
 
                         if (shape == null)
                         {
-                            var l = (rectangle.Tag as Piece).ShapeScore();
-                            var s = (rectangle.Tag as Piece);
+                            var l = ((Piece)rectangle.Tag).ShapeScore();
+                            var s = (Piece)rectangle.Tag;
                             if ((int)s.Type() != 0)
                             {
                                 ClockMedia.Stop();

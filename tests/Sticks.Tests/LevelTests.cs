@@ -38,8 +38,13 @@ namespace Sticks.Tests
         }
 
         [Fact]
-        public void TheTimeLimitIsTheTablesAndLevelsPastItReuseItsLastEntry()
+        public void TheTimeLimitIsTheTablesResetOnALevelChangeAndLevelsPastItReuseItsLastEntry()
         {
+            Stage.Start();
+            Game.GetInstance().Start();
+            Stage.Pump(() => Game.GetInstance().TimeLeft.TotalSeconds < 29.9);
+            Game.GetInstance().Stop();
+
             Game.GetInstance().Level = 8;
             Assert.Equal(40, Game.GetInstance().GetCurrentLevel().GetTimeLimit());
             Assert.Equal(TimeSpan.FromSeconds(40), Game.GetInstance().TimeLeft);

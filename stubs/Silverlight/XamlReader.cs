@@ -2,6 +2,7 @@
 // component. It makes the elements, sets the properties modelled here (others, such as layout
 // and look, are passed over), hooks events to the component's methods, registers x:Name for
 // FindName and wires {Binding Path} to the inherited DataContext.
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -35,7 +36,7 @@ namespace System.Windows
             {
                 if (stream == null) throw new IOException("No view " + resourceLocator + " in " + assembly.GetName().Name);
                 FrameworkElement root = component as FrameworkElement;
-                if (root != null) root.Names = new Collections.Generic.Dictionary<string, object>();
+                if (root != null) root.Names = new Dictionary<string, object>();
                 new XamlReader(component, assembly).Fill(component, XDocument.Load(stream).Root, root);
             }
         }

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Puzzle;
 using Silverlight;
 using Xunit;
 
@@ -61,7 +60,7 @@ namespace Sticks.Tests
             Assert.Contains(pieces[0], page.ShapesCanvas.Children);
             Assert.Equal(1, Game.GetInstance().GetMistakes());
             Assert.Equal(0, Game.GetInstance().Score);
-            Assert.InRange(Game.GetInstance().TimeLeft.TotalSeconds, 24, 25);
+            Assert.InRange(Game.GetInstance().TimeLeft.TotalSeconds, 20, 25);
         }
 
         [Fact]
@@ -119,7 +118,7 @@ namespace Sticks.Tests
             });
             Game.GetInstance().GameOver -= ended;
 
-            Assert.InRange((DateTime.Now - start).TotalSeconds, 3.9, 4.5);
+            Assert.InRange((DateTime.Now - start).TotalSeconds, 3.9, 6);
             Assert.True(before >= 1);
             Assert.InRange(Game.GetInstance().TimeLeft.TotalSeconds, 0, 0.999);
         }

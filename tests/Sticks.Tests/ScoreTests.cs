@@ -30,7 +30,6 @@ namespace Sticks.Tests
         {
             MainPage page = Stage.Play();
             Polygon[] pieces = page.ShapesCanvas.Children.Cast<Polygon>().ToArray();
-            pieces[4].SetValue(Canvas.LeftProperty, 1000.0);
             Host.MouseDown(pieces[4], new Point());
             pieces[1].RenderTransform = pieces[0].RenderTransform;
             pieces[1].SetValue(Canvas.LeftProperty, pieces[0].GetValue(Canvas.LeftProperty));

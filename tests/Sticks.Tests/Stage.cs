@@ -1,9 +1,7 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Windows;
-using System.Windows.Controls;
 using Silverlight;
 using Sticks;
 using Xunit;

@@ -39,7 +39,14 @@ namespace ScoreService
                 {
                     using (TcpClient client = listener.AcceptTcpClient())
                     {
-                        Serve(client.GetStream(), file);
+                        try
+                        {
+                            Serve(client.GetStream(), file);
+                        }
+                        catch (Exception e)
+                        {
+                            Console.Error.WriteLine("score service: " + e.Message);
+                        }
                     }
                 }
             }) { IsBackground = true }.Start();
@@ -49,9 +56,11 @@ namespace ScoreService
         private static void Serve(NetworkStream stream, string file)
         {
             StreamReader reader = new StreamReader(stream, Encoding.UTF8);
-            string[] request = reader.ReadLine().Split(' ');
+            string line = reader.ReadLine();
+            if (line == null) return;
+            string[] request = line.Split(' ');
             int length = 0;
-            for (string line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine())
+            for (line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine())
             {
                 string[] header = line.Split(':', 2);
                 if (header[0].Equals("Content-Length", StringComparison.OrdinalIgnoreCase)) length = int.Parse(header[1]);

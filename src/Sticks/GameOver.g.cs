@@ -2,7 +2,6 @@ namespace Sticks
 {
     public partial class GameOver : global::System.Windows.Controls.UserControl
     {
-        internal global::System.Windows.Controls.Grid LayoutRoot;
         internal global::System.Windows.Controls.Button MoreGamesButton;
 
         bool initialized = false;
@@ -16,7 +15,6 @@ namespace Sticks
             }
             initialized = true;
             global::System.Windows.Application.LoadComponent(this, new global::System.Uri("/Sticks;component/GameOver.xaml", global::System.UriKind.Relative));
-            this.LayoutRoot = ((global::System.Windows.Controls.Grid)(this.FindName("LayoutRoot")));
             this.MoreGamesButton = ((global::System.Windows.Controls.Button)(this.FindName("MoreGamesButton")));
         }
     }

@@ -225,6 +225,8 @@ namespace Sticks
             client.UploadStringAsync(uri, action);
             client.UploadStringCompleted += (s, e) =>
             {
+                                // A failed request has no result: the list stays empty.
+                                if (e.Error != null) return;
                                 string data = e.Result;
 
                                 string[] split = data.Split('&');
@@ -285,6 +287,8 @@ namespace Sticks
             client.UploadStringAsync(uri, action);
             client.UploadStringCompleted += (s, e) =>
             {
+                // A failed request has no result: the grid keeps what it shows.
+                if (e.Error != null) return;
                 string data = e.Result;
 
                 string[] split = data.Split('&');

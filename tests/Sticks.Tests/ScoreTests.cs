@@ -77,6 +77,23 @@ namespace Sticks.Tests
         }
 
         [Fact]
+        public void AFailedScoreRequestLeavesTheListsEmpty()
+        {
+            File.WriteAllText(Stage.ScoreFile, "amy\tnone\t1700000000\n");
+            Stage.Start();
+            int before = HtmlPage.Window.Scripts.Count;
+            DataGrid grid = new DataGrid();
+
+            ObservableCollection<Data> list = Game.GetInstance().UpdateHighResultsList();
+            Game.GetInstance().UpdateHighResultsListWithSelection(grid, "amy", 1);
+            Host.Pump(TimeSpan.FromSeconds(1));
+
+            Assert.Empty(list);
+            Assert.Null(grid.ItemsSource);
+            Assert.Equal(before, HtmlPage.Window.Scripts.Count);
+        }
+
+        [Fact]
         public void HighScoresFromTheMenuFillTheListFromTheService()
         {
             File.WriteAllText(Stage.ScoreFile, "amy\t100\t1700000000\n");

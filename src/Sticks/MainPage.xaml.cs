@@ -62,7 +62,8 @@ namespace Sticks
 
             Game.GetInstance().GameOver -= (object s, EventArgs e) => { };
 
-            Game.GetInstance().GameOver += (object s, EventArgs e) =>
+            // Set, not added: the game ends on the page shown, never on the pages before it.
+            Game.GetInstance().GameOver = (object s, EventArgs e) =>
             {
                 ScoreRun.Text = Game.GetInstance().Score.ToString();
                 ResultsGrid.Visibility = Visibility.Visible;
@@ -174,9 +175,8 @@ namespace Sticks
                             if ((int)polySchedule[i].Type() >= 100)
                             {
                                 ra = polySchedule[i].RandomWidth();
-                                // rb is taken separately from ra, yet the points above use ra
-                                // only. rb matters just for the bounds used in placement.
-                                rb = polySchedule[i].RandomWidth();
+                                // The star fits an ra by ra square, and is placed as one.
+                                rb = ra;
 
                                 polygon.StrokeThickness = 20;
                                 PointCollection pp = new PointCollection();
@@ -201,7 +201,7 @@ namespace Sticks
                             else
                             {
                                 ra = polySchedule[i].RandomWidth();
-                                rb = polySchedule[i].RandomWidth();
+                                rb = ra;
 
                                 polygon.StrokeThickness = 20;
                                 PointCollection pp = new PointCollection();
@@ -315,9 +315,10 @@ namespace Sticks
                                     {
 
                                         polygons.Remove(rectangle);
-                                        ShapesCanvas.Children.Remove(rectangle);
-
-                                        HintSurface();
+                                        // A piece picked before it faded is gone already, and
+                                        // its pick checked the level end.
+                                        if (ShapesCanvas.Children.Remove(rectangle))
+                                            HintSurface();
                                     }
                                 };
 

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using Puzzle;
 using Silverlight;
 using Xunit;
 
@@ -64,7 +65,7 @@ namespace Sticks.Tests
         }
 
         [Fact]
-        public void ClearingTheLevelAddsTheTimeBonusAndShowsLevelTwo()
+        public void ClearingTheLevelAddsTheTimeBonusAndShowsLevelTwoWhereTheGameEnds()
         {
             MainPage page = Stage.Play();
             Polygon[] pieces = LayApart(page);
@@ -81,6 +82,10 @@ namespace Sticks.Tests
             MainPage next = (MainPage)Stage.Switcher.Content;
             Stage.Pump(() => Game.GetInstance().GetIsRunning());
             Assert.Equal(11, next.ShapesCanvas.Children.Count);
+
+            Game.GetInstance().SetMistakes(6);
+            Stage.Pump(() => next.ResultsGrid.Visibility == Visibility.Visible);
+            Assert.Equal(Visibility.Collapsed, page.ResultsGrid.Visibility);
         }
 
         [Fact]
@@ -154,6 +159,24 @@ namespace Sticks.Tests
             Assert.Equal(1, Game.GetInstance().Level);
             Assert.Equal(0, Game.GetInstance().Score);
             Assert.False(Game.GetInstance().GetIsRunning());
+        }
+
+        [Fact]
+        public void ABonusPickedBeforeItFadesEndsTheLevelOnceOnly()
+        {
+            MainPage page = Stage.Play(3);
+            DateTime fading = DateTime.Now;
+            Polygon[] pieces = page.ShapesCanvas.Children.Cast<Polygon>().ToArray();
+            // Out of the play area no piece covers another.
+            foreach (Polygon piece in pieces) piece.SetValue(Canvas.TopProperty, 1000.0);
+            Polygon[] bonuses = pieces.Where(p => ((Piece)p.Tag).Type() == ShapeKind.Bonus).ToArray();
+
+            // The first bonus fades last; the second ends the level when it fades.
+            Pick(bonuses[0]);
+            foreach (Polygon piece in pieces.Except(bonuses)) Pick(piece);
+            Host.Pump(fading.AddSeconds(0.5 * (pieces.Length - Array.IndexOf(pieces, bonuses[0])) + 5.5) - DateTime.Now);
+
+            Assert.Equal(4, Game.GetInstance().Level);
         }
     }
 }

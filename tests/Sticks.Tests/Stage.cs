@@ -42,14 +42,16 @@ namespace Sticks.Tests
         }
 
         /// <summary>
-        /// Starts a game from StartPage and runs until its pieces are down and its timer runs.
+        /// Starts a game from StartPage, at a level as if the ones before it were cleared, and runs
+        /// until its pieces are down and its timer runs.
         /// </summary>
-        internal static MainPage Play()
+        internal static MainPage Play(int level = 1)
         {
             Start();
+            Game.GetInstance().Level = level;
             Host.Click(((StartPage)Switcher.Content).StartButton);
             MainPage page = (MainPage)Switcher.Content;
-            Pump(() => Game.GetInstance().GetIsRunning());
+            Pump(() => Game.GetInstance().GetIsRunning(), 30);
             return page;
         }
 

@@ -44,5 +44,21 @@ namespace Sticks.Tests
             Assert.Equal("0", Stage.Find<TextBlock>(page, "ScoreText").Text);
             Assert.Equal(Game.GetInstance().TimeLeft.ToString(), Stage.Find<TextBlock>(page, "TimeText").Text);
         }
+
+        [Fact]
+        public void PolygonsAndStarsAreDroppedInsideThePlayArea()
+        {
+            MainPage page = Stage.Play(20);
+
+            foreach (Polygon shape in page.ShapesCanvas.Children.Cast<Polygon>().Where(p => (int)((Piece)p.Tag).Type() > 1))
+            {
+                foreach (Point point in shape.Points)
+                {
+                    Rect at = shape.RenderTransform.TransformBounds(new Rect(point.X, point.Y, 0, 0));
+                    Assert.InRange((double)shape.GetValue(Canvas.LeftProperty) + at.Left, -0.001, 640.001);
+                    Assert.InRange((double)shape.GetValue(Canvas.TopProperty) + at.Top, -0.001, 480.001);
+                }
+            }
+        }
     }
 }

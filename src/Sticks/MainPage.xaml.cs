@@ -867,7 +867,7 @@ namespace Sticks
             string format = "score={0}&name={1}";
             // The body is form-encoded, with the score and the typed name in that order.
             client.Headers["Content-Type"] = "application/x-www-form-urlencoded";
-            client.UploadStringAsync(uri, string.Format(format, Game.GetInstance().Score, UserNameBox.Text));
+            client.UploadStringAsync(uri, string.Format(format, Game.GetInstance().Score, Uri.EscapeDataString(UserNameBox.Text)));
             client.UploadStringCompleted += (object s, UploadStringCompletedEventArgs ea) =>
             {
                 Game.GetInstance().UpdateHighResultsListWithSelection(HighResultsGrid, UserNameBox.Text, Game.GetInstance().Score);

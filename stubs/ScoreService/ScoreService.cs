@@ -75,8 +75,9 @@ namespace ScoreService
             string reply;
             if (path == "/getscores.php" && form.GetValueOrDefault("action") == "get")
             {
+                // The game splits the reply at '&' and '=', so a name's own are escaped.
                 reply = string.Concat(Entries(file).OrderByDescending(e => long.Parse(e[1]))
-                    .Select(e => "name=" + e[0] + "&score=" + e[1] + "&time=" + e[2] + "&"));
+                    .Select(e => "name=" + e[0].Replace("&", "%26").Replace("=", "%3D") + "&score=" + e[1] + "&time=" + e[2] + "&"));
             }
             else if (path == "/submit" && form.ContainsKey("score") && form.ContainsKey("name"))
             {

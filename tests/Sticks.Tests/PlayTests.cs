@@ -125,7 +125,7 @@ namespace Sticks.Tests
 
             Assert.InRange((DateTime.Now - start).TotalSeconds, 3.9, 6);
             Assert.True(before >= 1);
-            Assert.InRange(Game.GetInstance().TimeLeft.TotalSeconds, 0, 0.999);
+            Assert.InRange(Game.GetInstance().TimeLeft, TimeSpan.Zero, TimeSpan.FromSeconds(1) - TimeSpan.FromTicks(1));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace Puzzle
         /// one before it and usually adds one or two more. The time limit rises in steps: 30 for
         /// the first seven levels, 40 for the eighth, 45 for the ninth through eleventh, 60 for the
         /// twelfth through nineteenth, and 90 for the last. The first three levels give their
-        /// ordinary pieces speed 5, the middle levels use 2, and the last level uses 3 for every
+        /// ordinary pieces a count of 5, the middle levels use 2, and the last level uses 3 for every
         /// ordinary piece. Point values mostly grow with the shape kind, from 200 for the smallest
         /// stick to 1450 for the larger Star7. Adding a level means appending an entry here,
         /// because the array is built once and fixed at that length. Because the field is readonly,
@@ -366,12 +366,12 @@ namespace Puzzle
         }
 
         /// <summary>
-        /// Makes one ordinary piece with a shape, size, speed and point value. The table never
+        /// Makes one ordinary piece with a shape, size, count and point value. The table never
         /// checks that values are positive or unique: the same shape and size can appear twice in
         /// one level with different points. For example, the seventeenth level has Star4 at 350
         /// worth both 850 and 950.
         /// </summary>
-        private static Piece Shape(ShapeKind kind, int size, int speed, int points)
+        private static Piece Shape(ShapeKind kind, int size, int count, int points)
         {
             // The setters below fill in a local that starts from default(Piece), then the filled
             // value is returned. Every field this method does not set keeps its default.
@@ -380,26 +380,26 @@ namespace Puzzle
             piece.SetShape(kind);
             // Size values used in the table range from 150 to 350.
             piece.SetSize(size);
-            // Speed used in the table is 2, 3 or 5 for ordinary pieces.
-            piece.SetSpeed(speed);
+            // Count used in the table is 2, 3 or 5 for ordinary pieces.
+            piece.SetCount(count);
             // Points in the table range from 200 to 1450 for ordinary pieces.
             piece.SetPoints(points);
             return piece;
         }
 
         /// <summary>
-        /// The bonus piece takes only a speed and a point value; it never gets a size. Across the
-        /// table the speed argument climbs with the level, 0 for the first level up to 9 for the
+        /// The bonus piece takes only a count and a point value; it never gets a size. Across the
+        /// table the count argument climbs with the level, 0 for the first level up to 9 for the
         /// tenth, then stays at 9 for every later level. Every bonus is worth 400 points.
         /// </summary>
-        private static Piece Bonus(int speed, int points)
+        private static Piece Bonus(int count, int points)
         {
             // Size is left at whatever default(Piece) holds, since no SetSize call follows for the
             // bonus.
             Piece piece = default(Piece);
             // Marks this piece as the bonus kind rather than one of the regular shapes.
             piece.SetShape(ShapeKind.Bonus);
-            piece.SetSpeed(speed);
+            piece.SetCount(count);
             piece.SetPoints(points);
             return piece;
         }

@@ -5,69 +5,67 @@ internal enum ShapeKind { Bonus=0, Stick=1, Triangle=3, Rectangle = 4,Pantagon=5
 }
 internal struct Piece
 {
-    ShapeKind orientation; int max, result, start;
-    internal ShapeKind Orientation { get { return orientation; }set   { orientation = value; } }
-    internal int Max { get { return max; } set { max = value; } }
-    internal int Result { get { return result; } set { result = value; } }
-    internal int Start { get { return start; } set { start = value; } }
-    internal void SetShape(ShapeKind kind) { orientation = kind; }
-    internal ShapeKind Type() { return orientation; }
-    internal void SetSize(int size) { max = size; }
+    ShapeKind kind; int size, count, points;
+    internal ShapeKind Kind { get { return kind; }set   { kind = value; } }
+    internal int Size { get { return size; } set { size = value; } }
+    internal int Count { get { return count; } set { count = value; } }
+    internal int Points { get { return points; } set { points = value; } }
+    internal void SetShape(ShapeKind kind) { this.kind = kind; }
+    internal ShapeKind Type() { return kind; }
+    internal void SetSize(int size) { this.size = size; }
     // How many copies of this kind Shuffle deals.
-    internal void SetSpeed(int speed) { result = speed; }
-    internal void SetPoints(int points) { start = points; }
-    internal int ShapeScore() { return start; }
+    internal void SetCount(int count) { this.count = count; }
+    internal void SetPoints(int points) { this.points = points; }
+    internal int ShapeScore() { return points; }
     /// <summary>
     /// A stick's length or a polygon's or star's width, drawn anew on each call, from half the
     /// size up to the whole of it.
     /// </summary>
-    internal int RandomWidth() { return System.Random.Shared.Next(max / 2, max + 1); }
+    internal int RandomWidth() { return System.Random.Shared.Next(size / 2, size + 1); }
 }
 internal struct Board
 {
-    int step; int result;
+    int timeLimit; int result;
     Piece[] pieces;
-    internal int Step { get { return step; } set { step = value; } }
+    internal int TimeLimit { get { return timeLimit; } set { timeLimit = value; } }
     internal int Result { get { return result; } set { result = value; } }
     internal Piece[] Pieces { get { return pieces; } set { pieces = value; } }
-    // The level's time limit in seconds is held in step.
-    internal void SetTime(int time) { step = time; }
-    internal int GetTimeLimit() { return step; }
+    // The level's time limit in seconds.
+    internal void SetTime(int time) { timeLimit = time; }
+    internal int GetTimeLimit() { return timeLimit; }
     internal void SetPieces(Piece[] pieces) { this.pieces = pieces; }
     internal System.Collections.Generic.List<Piece> GeneratePolySchedule() { return Shuffle(); }
     /// <summary>
-    /// Expands each piece kind into Result single copies, then deals them in random order; a kind
-    /// with Result zero or below adds nothing, and an empty Pieces array gives an empty list.
+    /// Expands each piece kind into Count single copies, then deals them in random order; a kind
+    /// with Count zero or below adds nothing, and an empty Pieces array gives an empty list.
     /// </summary>
     internal System.Collections.Generic.List<Piece> Shuffle()
     {
-        Piece current = new Piece();
+        Piece kind;
 
-        Piece currentOrientation;
+        Piece copy;
         int index = 0;
         System.Random random;
-        System.Collections.Generic.List<Piece> temp, result;
-        Piece[] tempItem;
+        System.Collections.Generic.List<Piece> copies, result;
         int position;
         do
         {
-            temp = new System.Collections.Generic.List<Piece>();
-            tempItem = this.Pieces;
+            copies = new System.Collections.Generic.List<Piece>();
             position = 0;
-            while (position < tempItem.Length)
+            while (position < this.Pieces.Length)
             {
-                current = tempItem[position];
+                kind = this.Pieces[position];
                 index = 0;
-                while (index < current.Result)
+                while (index < kind.Count)
                 {
-                    currentOrientation = new Piece();
-                    currentOrientation.Orientation = current.Orientation;
-                    currentOrientation.Max = current.Max;
-                    // Each dealt copy counts as one item; Orientation, Max and Start are carried
+                    copy = new Piece();
+                    copy.Kind = kind.Kind;
+                    copy.Size = kind.Size;
+                    // Each dealt copy counts as one item; Kind, Size and Points are carried
                     // over from its kind.
-                    currentOrientation.Result = 1;
-                    currentOrientation.Start = current.Start;
-                    temp.Add(currentOrientation);
+                    copy.Count = 1;
+                    copy.Points = kind.Points;
+                    copies.Add(copy);
 
                     index++;
                 }
@@ -77,13 +75,13 @@ internal struct Board
             // A new Random is seeded from the clock on every call, so two calls close together can
             // return the same order.
             random = new System.Random();
-            while (temp.Count > 0)
+            while (copies.Count > 0)
             {
                 // Picking a random remaining index and removing it gives each ordering the same
                 // chance; for example, three copies give six equally likely orders.
-                index = random.Next(temp.Count);
-                result.Add(temp[index]);
-                temp.RemoveAt(index);
+                index = random.Next(copies.Count);
+                result.Add(copies[index]);
+                copies.RemoveAt(index);
             }
 
         } while (false);

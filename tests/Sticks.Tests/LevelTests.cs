@@ -16,7 +16,7 @@ namespace Sticks.Tests
             List<Piece> deal = Game.GetInstance().GetCurrentLevel().GeneratePolySchedule();
 
             Assert.Equal(5, deal.Count);
-            Assert.All(deal, p => Assert.Equal((ShapeKind.Stick, 300, 300, 1), (p.Type(), p.Max, p.ShapeScore(), p.Result)));
+            Assert.All(deal, p => Assert.Equal((ShapeKind.Stick, 300, 300, 1), (p.Type(), p.Size, p.ShapeScore(), p.Count)));
         }
 
         [Fact]
@@ -28,12 +28,12 @@ namespace Sticks.Tests
             List<Piece> deal = level.GeneratePolySchedule();
 
             Assert.Equal(11, deal.Count);
-            Assert.All(deal, p => Assert.Equal(1, p.Result));
-            Assert.Equal(5, deal.Count(p => p.Type() == ShapeKind.Stick && p.Max == 300 && p.ShapeScore() == 300));
-            Assert.Equal(5, deal.Count(p => p.Type() == ShapeKind.Stick && p.Max == 250 && p.ShapeScore() == 250));
+            Assert.All(deal, p => Assert.Equal(1, p.Count));
+            Assert.Equal(5, deal.Count(p => p.Type() == ShapeKind.Stick && p.Size == 300 && p.ShapeScore() == 300));
+            Assert.Equal(5, deal.Count(p => p.Type() == ShapeKind.Stick && p.Size == 250 && p.ShapeScore() == 250));
             Assert.Equal(1, deal.Count(p => p.Type() == ShapeKind.Bonus && p.ShapeScore() == 400));
             HashSet<string> orders = new HashSet<string>(Enumerable.Range(0, 20)
-                .Select(_ => string.Join(",", level.GeneratePolySchedule().Select(p => p.Max))));
+                .Select(_ => string.Join(",", level.GeneratePolySchedule().Select(p => p.Size))));
             Assert.True(orders.Count > 1);
         }
 

@@ -46,8 +46,7 @@ namespace Sticks
 
                 // Every level change resets the remaining time to that level's full limit, which
                 // needs _specs filled and the level at least 1.
-                TimeSpan timeLeft = new TimeSpan(0, 0, GetCurrentLevel().GetTimeLimit());
-                _timeLeft = timeLeft;
+                _timeLeft = new TimeSpan(0, 0, GetCurrentLevel().GetTimeLimit());
     
                 NotifyPropertyChanged("Level");
                 NotifyPropertyChanged("LevelAsString");
@@ -102,20 +101,20 @@ namespace Sticks
             get { return _animatedScore; }
         }
 
-        private double _speed;
-        internal void SetSpeed(double _speed)
+        private double _volume;
+        internal void SetVolume(double volume)
         {
-            this._speed = _speed;
+            this._volume = volume;
         }
-        internal double GetSpeed()
+        internal double GetVolume()
         {
-            return _speed;
+            return _volume;
         }
 
         private int _mistakes;
-        internal void SetMistakes(int _mistakes)
+        internal void SetMistakes(int mistakes)
         {
-            this._mistakes = _mistakes;
+            this._mistakes = mistakes;
         }
         internal int GetMistakes()
         {
@@ -130,7 +129,7 @@ namespace Sticks
 
             // Each mistake takes 5 seconds off the limit: a 60 s limit, 2 mistakes and 20 s
             // elapsed leave 30 s.
-            diff = new TimeSpan(0, 0, Game.GetInstance().GetCurrentLevel().GetTimeLimit() - (Game.GetInstance().GetMistakes() * 5)) - diff;
+            diff = new TimeSpan(0, 0, GetCurrentLevel().GetTimeLimit() - (GetMistakes() * 5)) - diff;
 
             if (diff.TotalSeconds <= 0)
             {
@@ -177,7 +176,7 @@ namespace Sticks
             // Level is set after _specs is assigned because its setter reads the current level's
             // time limit.
             Level = 1;
-            SetSpeed(1);
+            SetVolume(1);
             // -1 marks that no high-score row is selected.
             HighResultSelected = -1;
         }
@@ -274,7 +273,7 @@ namespace Sticks
         }
 
 
-        public void UpdateHighResultsListWithSelection(DataGrid dataGrid, string _userName, int _score)
+        public void UpdateHighResultsListWithSelection(DataGrid dataGrid, string userName, int score)
         {
             var items = new ObservableCollection<Data>();
 
@@ -322,9 +321,9 @@ namespace Sticks
                 for (i = 0; i < items.Count; i++)
                 {
 
-                    if (items[i].Name == _userName)
+                    if (items[i].Name == userName)
                     {
-                        if (items[i].Score == _score.ToString())
+                        if (items[i].Score == score.ToString())
                         {
                             break;
                         }

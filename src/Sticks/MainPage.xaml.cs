@@ -366,9 +366,9 @@ namespace Sticks
 
             string url = string.Format(_format, _url);
 
-            // Speed doubles as the mute flag and the volume. At 0, no sound element is created at
+            // Volume doubles as the mute flag. At 0, no sound element is created at
             // all.
-            if (Game.GetInstance().GetSpeed() > 0)
+            if (Game.GetInstance().GetVolume() > 0)
             {
                 StreamResourceInfo streamInfo = Application.GetResourceStream(new Uri(url, UriKind.Relative));
 
@@ -827,25 +827,25 @@ namespace Sticks
 
         private void MuteCanvas_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // Mute toggles between 0 and 1, so a speed above 1 is replaced by 0 on the first
+            // Mute toggles between 0 and 1, so a volume above 1 is replaced by 0 on the first
             // click.
-            if (Game.GetInstance().GetSpeed() > 0)
+            if (Game.GetInstance().GetVolume() > 0)
             {
-                Game.GetInstance().SetSpeed(0);
+                Game.GetInstance().SetVolume(0);
             }
             else
             {
-                Game.GetInstance().SetSpeed(1);
+                Game.GetInstance().SetVolume(1);
             }
             DisplayMusicStatus();
         }
 
         private void DisplayMusicStatus()
         {
-            ClockMedia.Volume = Game.GetInstance().GetSpeed();
-            ErrorMedia.Volume = Game.GetInstance().GetSpeed();
-            SuccessMedia.Volume = Game.GetInstance().GetSpeed();
-            if (Game.GetInstance().GetSpeed() > 0)
+            ClockMedia.Volume = Game.GetInstance().GetVolume();
+            ErrorMedia.Volume = Game.GetInstance().GetVolume();
+            SuccessMedia.Volume = Game.GetInstance().GetVolume();
+            if (Game.GetInstance().GetVolume() > 0)
             {
                 SoundOnPath.Visibility = System.Windows.Visibility.Visible;
                 SoundOffPath.Visibility = System.Windows.Visibility.Visible;

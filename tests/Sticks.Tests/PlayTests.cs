@@ -135,12 +135,12 @@ namespace Sticks.Tests
             Grid mute = Stage.Find<Grid>(page, "MuteButton");
 
             Host.MouseDown(mute, new Point());
-            Assert.Equal(0, Game.GetInstance().GetSpeed());
+            Assert.Equal(0, Game.GetInstance().GetVolume());
             Assert.Equal(0, page.ClockMedia.Volume);
             Assert.Equal(Visibility.Collapsed, page.SoundOnPath.Visibility);
 
             Host.MouseDown(mute, new Point());
-            Assert.Equal(1, Game.GetInstance().GetSpeed());
+            Assert.Equal(1, Game.GetInstance().GetVolume());
             Assert.Equal(1, page.SuccessMedia.Volume);
             Assert.Equal(Visibility.Visible, page.SoundOffPath.Visibility);
         }

@@ -21,8 +21,8 @@ namespace Sticks
         internal Grid RootGrid;
         internal Grid OverlayGrid;
         internal Canvas BackdropCanvas;
-        internal Path SoundOnPath;
-        internal Path SoundOffPath;
+        internal Path SpeakerPath;
+        internal Path SpeakerWavePath;
         internal Canvas ResultsCanvas;
         internal Canvas SnapshotCanvas;
         internal Canvas ShapesCanvas;
@@ -32,15 +32,15 @@ namespace Sticks
         internal TextBox UserNameBox;
         internal Button SubmitButton;
         internal Button ContinueButton;
-        internal Grid SubmitPanel;
+        internal Grid HighResultPanel;
         internal DataGrid HighResultsGrid;
         internal Button MoreGamesButton;
         internal Grid FlashOverlay;
         internal ScaleTransform PulseScale;
         internal Grid MenuPanel;
         internal MediaElement ClockMedia;
-        internal MediaElement ErrorMedia;
-        internal MediaElement SuccessMedia;
+        internal MediaElement BonusMedia;
+        internal MediaElement MistakeMedia;
 
         private object mylock = new object();
         
@@ -67,7 +67,7 @@ namespace Sticks
             {
                 ScoreRun.Text = Game.GetInstance().Score.ToString();
                 ResultsGrid.Visibility = Visibility.Visible;
-                PlayMyDemSounds("gameover.wav");
+                PlaySound("gameover.wav");
             };
         }
         #endregion
@@ -93,8 +93,8 @@ namespace Sticks
             this.RootGrid = ((global::System.Windows.Controls.Grid)(this.FindName("LayoutRoot")));
             this.OverlayGrid = ((global::System.Windows.Controls.Grid)(this.FindName("HighScreen")));
             this.BackdropCanvas = ((global::System.Windows.Controls.Canvas)(this.FindName("paintSurface")));
-            this.SoundOnPath = ((global::System.Windows.Shapes.Path)(this.FindName("speaker")));
-            this.SoundOffPath = ((global::System.Windows.Shapes.Path)(this.FindName("speakerWave")));
+            this.SpeakerPath = ((global::System.Windows.Shapes.Path)(this.FindName("speaker")));
+            this.SpeakerWavePath = ((global::System.Windows.Shapes.Path)(this.FindName("speakerWave")));
             this.ResultsCanvas = ((global::System.Windows.Controls.Canvas)(this.FindName("canvasBackground")));
             this.SnapshotCanvas = ((global::System.Windows.Controls.Canvas)(this.FindName("HintLayer")));
             this.ShapesCanvas = ((global::System.Windows.Controls.Canvas)(this.FindName("paintSurface2")));
@@ -104,15 +104,15 @@ namespace Sticks
             this.UserNameBox = ((global::System.Windows.Controls.TextBox)(this.FindName("UserName")));
             this.SubmitButton = ((global::System.Windows.Controls.Button)(this.FindName("submitButton")));
             this.ContinueButton = ((global::System.Windows.Controls.Button)(this.FindName("continueButton")));
-            this.SubmitPanel = ((global::System.Windows.Controls.Grid)(this.FindName("HighResultScreen")));
+            this.HighResultPanel = ((global::System.Windows.Controls.Grid)(this.FindName("HighResultScreen")));
             this.HighResultsGrid = ((global::System.Windows.Controls.DataGrid)(this.FindName("HighResultList")));
             this.MoreGamesButton = ((global::System.Windows.Controls.Button)(this.FindName("HighResultScreenClose")));
             this.FlashOverlay = ((global::System.Windows.Controls.Grid)(this.FindName("FrontScreen")));
             this.PulseScale = ((global::System.Windows.Media.ScaleTransform)(this.FindName("FadeOut")));
             this.MenuPanel = ((global::System.Windows.Controls.Grid)(this.FindName("SubLayerMusic")));
             this.ClockMedia = ((global::System.Windows.Controls.MediaElement)(this.FindName("ClockTicking")));
-            this.ErrorMedia = ((global::System.Windows.Controls.MediaElement)(this.FindName("BackgroundMusic")));
-            this.SuccessMedia = ((global::System.Windows.Controls.MediaElement)(this.FindName("GameOver")));
+            this.BonusMedia = ((global::System.Windows.Controls.MediaElement)(this.FindName("BackgroundMusic")));
+            this.MistakeMedia = ((global::System.Windows.Controls.MediaElement)(this.FindName("GameOver")));
         }
         #endregion
 
@@ -135,9 +135,9 @@ namespace Sticks
                     Polygon polygon = new Polygon();
                     polygon.Tag = polySchedule[i];
 
-                    switch ((int)polySchedule[i].Type())
+                    switch (polySchedule[i].Type())
                     {
-                        case 1:
+                        case ShapeKind.Stick:
                         {
                             ra = polySchedule[i].RandomWidth();
                             rb = 10;
@@ -149,7 +149,7 @@ namespace Sticks
                             polygon.Points.Add(new Point(0, rb));
                         };
                         break;
-                        case 0:
+                        case ShapeKind.Bonus:
                         {
                             ra = 120;
                             rb = 50;
@@ -278,18 +278,18 @@ namespace Sticks
                     }
                     else
                     {
-                        foreach (var rectangle in ShapesCanvas.Children)
+                        foreach (var polygon in ShapesCanvas.Children)
                         {
-                            rectangle.MouseLeftButtonDown += rectangle_MouseLeftButtonDown;
+                            polygon.MouseLeftButtonDown += Piece_MouseLeftButtonDown;
                         }
 
                         for (int i = 0; i < ShapesCanvas.Children.Count; i++)
                         {
-                            var rectangle = ShapesCanvas.Children[i] as Polygon;
+                            var polygon = ShapesCanvas.Children[i] as Polygon;
 
-                            // Only Type 0 pieces, the image sticks, fade out on a timer. Once
+                            // Only bonus pieces, the image sticks, fade out on a timer. Once
                             // faded they are removed and the level-end check runs.
-                            if ((int)((Piece)rectangle.Tag).Type() == 0)
+                            if (((Piece)polygon.Tag).Type() == ShapeKind.Bonus)
                             {
 
                                 DoubleAnimationUsingKeyFrames animation = new DoubleAnimationUsingKeyFrames();
@@ -297,13 +297,13 @@ namespace Sticks
                                 // Pieces later in the canvas wait less before fading. With 10
                                 // children, index 0 holds full opacity for 5 s and index 9 for 0.5
                                 // s, and each then fades to 0 over 1 s.
-                                double _del = .5 * (ShapesCanvas.Children.Count - i);
+                                double delay = .5 * (ShapesCanvas.Children.Count - i);
                                 animation.KeyFrames.Add(new LinearDoubleKeyFrame() { KeyTime = TimeSpan.Zero, Value = 1 });
-                                animation.KeyFrames.Add(new LinearDoubleKeyFrame() { KeyTime = TimeSpan.FromSeconds(_del), Value = 1 });
-                                animation.KeyFrames.Add(new LinearDoubleKeyFrame() { KeyTime = TimeSpan.FromSeconds(_del + 1), Value = 0 });
+                                animation.KeyFrames.Add(new LinearDoubleKeyFrame() { KeyTime = TimeSpan.FromSeconds(delay), Value = 1 });
+                                animation.KeyFrames.Add(new LinearDoubleKeyFrame() { KeyTime = TimeSpan.FromSeconds(delay + 1), Value = 0 });
 
                                 Storyboard sb2 = new Storyboard();
-                                Storyboard.SetTarget(sb2, rectangle);
+                                Storyboard.SetTarget(sb2, polygon);
                                 Storyboard.SetTargetProperty(sb2, new PropertyPath(UIElement.OpacityProperty));
                                 sb2.Children.Add(animation);
 
@@ -314,11 +314,11 @@ namespace Sticks
                                     lock (mylock)
                                     {
 
-                                        polygons.Remove(rectangle);
+                                        polygons.Remove(polygon);
                                         // A piece picked before it faded is gone already, and
                                         // its pick checked the level end.
-                                        if (ShapesCanvas.Children.Remove(rectangle))
-                                            HintSurface();
+                                        if (ShapesCanvas.Children.Remove(polygon))
+                                            CheckLevelEnd();
                                     }
                                 };
 
@@ -356,15 +356,15 @@ namespace Sticks
 
         private void PlaySlideSound()
         {
-            PlayMyDemSounds("slide.wav");
+            PlaySound("slide.wav");
         }
 
 
-        private void PlayMyDemSounds(string _url)
+        private void PlaySound(string fileName)
         {
-            string _format = "/sound/{0}";
+            string format = "/sound/{0}";
 
-            string url = string.Format(_format, _url);
+            string url = string.Format(format, fileName);
 
             // Volume doubles as the mute flag. At 0, no sound element is created at
             // all.
@@ -387,35 +387,35 @@ namespace Sticks
             }
         }
 
-        private void ReplayMyDemSounds(MediaElement _bombSound)
+        private void ReplaySound(MediaElement sound)
         {
-            MediaElement bomb = new MediaElement();
-            bomb.Volume = _bombSound.Volume;
+            MediaElement copy = new MediaElement();
+            copy.Volume = sound.Volume;
             // The source element is cloned so overlapping plays do not restart one shared player.
             // Play waits for MediaOpened because the source may still be loading.
-            bomb.Source = _bombSound.Source;
-            bomb.AutoPlay = _bombSound.AutoPlay;
-            bomb.Position = TimeSpan.Zero;
-            bomb.MediaEnded += (object sender, RoutedEventArgs args) =>
+            copy.Source = sound.Source;
+            copy.AutoPlay = sound.AutoPlay;
+            copy.Position = TimeSpan.Zero;
+            copy.MediaEnded += (object sender, RoutedEventArgs args) =>
             {
-                RootGrid.Children.Remove(bomb);
-                bomb = null;
+                RootGrid.Children.Remove(copy);
+                copy = null;
             };
             
-            RootGrid.Children.Add(bomb);
-            bomb.MediaOpened += (object sender, RoutedEventArgs args) =>
+            RootGrid.Children.Add(copy);
+            copy.MediaOpened += (object sender, RoutedEventArgs args) =>
             {
-                bomb.Play();
+                copy.Play();
             };
         }
         
-        private void rectangle_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void Piece_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (Game.GetInstance().GetIsRunning())
             {
                 lock (mylock)
                 {
-                    var rectangle = sender as Polygon;
+                    var polygon = sender as Polygon;
 
                     bmp = new WriteableBitmap(640, 480);
                     bmp2 = new WriteableBitmap(640, 480);
@@ -427,7 +427,7 @@ namespace Sticks
 
                     // Children later in the canvas collection render on top, so only pieces after
                     // the clicked one can cover it.
-                    for (int i = ShapesCanvas.Children.IndexOf(rectangle) + 1; i < ShapesCanvas.Children.Count; i++)
+                    for (int i = ShapesCanvas.Children.IndexOf(polygon) + 1; i < ShapesCanvas.Children.Count; i++)
                     {
                         var poly = ShapesCanvas.Children[i] as Polygon;
 
@@ -447,7 +447,7 @@ namespace Sticks
                     // first or the clicked piece would be compared against itself.
                     SnapshotCanvas.Children.Clear();
 
-                    SnapshotCanvas.Children.Add(clonePolygon(rectangle));
+                    SnapshotCanvas.Children.Add(clonePolygon(polygon));
                     bmp.Render(SnapshotCanvas, new TranslateTransform());
 
                     bmp.Invalidate();
@@ -469,36 +469,36 @@ namespace Sticks
                     // process
                     if (isCollide)
                     {
-                        ReplayMyDemSounds(SuccessMedia);
+                        ReplaySound(MistakeMedia);
                         Game.GetInstance().SetMistakes(Game.GetInstance().GetMistakes() + 1);
                     }
                     else
                     {
-                        var shape = rectangle.Tag as string;
+                        var shape = polygon.Tag as string;
 
                         if (shape == null)
                         {
-                            var l = ((Piece)rectangle.Tag).ShapeScore();
-                            var s = (Piece)rectangle.Tag;
-                            if ((int)s.Type() != 0)
+                            var points = ((Piece)polygon.Tag).ShapeScore();
+                            var piece = (Piece)polygon.Tag;
+                            if (piece.Type() != ShapeKind.Bonus)
                             {
                                 ClockMedia.Stop();
                                 PlaySlideSound();
                             }
                             else
                             {
-                                ErrorMedia.Stop();
-                                // The error clip is rewound to 100 ms before its copy is made,
+                                BonusMedia.Stop();
+                                // The bonus clip is rewound to 100 ms before its copy is made,
                                 // since the copy takes its source but starts at zero.
-                                ErrorMedia.Position = TimeSpan.FromMilliseconds(100);
-                                ReplayMyDemSounds(ErrorMedia);
+                                BonusMedia.Position = TimeSpan.FromMilliseconds(100);
+                                ReplaySound(BonusMedia);
                             }
                             // The Tag is swapped to a string before removal so later loops see
                             // this piece as cleared rather than as a Piece.
-                            rectangle.Tag = "Alexgray";
+                            polygon.Tag = "Alexgray";
                             SnapshotCanvas.Children.Clear();
-                            ShapesCanvas.Children.Remove(rectangle);
-                            Game.GetInstance().Score += l;
+                            ShapesCanvas.Children.Remove(polygon);
+                            Game.GetInstance().Score += points;
 
                             // set up animation
                             Storyboard sb2 = new Storyboard() { Duration = TimeSpan.FromMilliseconds(1000) };
@@ -511,7 +511,7 @@ namespace Sticks
 
                             sb2.Children.Add(animation);
                             // setup second animation
-                            TextBlock t_ = new TextBlock() { Text = l.ToString(), FontSize = 36 };
+                            TextBlock t_ = new TextBlock() { Text = points.ToString(), FontSize = 36 };
                             StreamResourceInfo resource = Application.GetResourceStream(new Uri("BrushScript.ttf", UriKind.Relative));
 
                             t_.FontSource = new FontSource(resource.Stream);
@@ -563,7 +563,7 @@ namespace Sticks
 
                             sb2.Begin();
 
-                            HintSurface();
+                            CheckLevelEnd();
                         }
                     }
 
@@ -590,7 +590,7 @@ namespace Sticks
             }
         }
 
-        private void HintSurface()
+        private void CheckLevelEnd()
         {
             // The level ends only when the shapes canvas is empty.
             if (ShapesCanvas.Children.Count == 0)
@@ -606,15 +606,15 @@ namespace Sticks
                 {
                     // The time bonus is 100 points per second left, truncated. For example, 12.5 s
                     // left gives 1250 points.
-                    var scoreIn = (int)(Game.GetInstance().TimeLeft.TotalSeconds * 100);
+                    var bonus = (int)(Game.GetInstance().TimeLeft.TotalSeconds * 100);
                     // The sound plays only for a positive bonus, but the score is updated either
                     // way.
-                    if (scoreIn > 0)
+                    if (bonus > 0)
                     {
-                        PlayMyDemSounds("stage.wav");
+                        PlaySound("stage.wav");
                     }
-                    Game.GetInstance().Score += scoreIn;
-                    ShowScoreInCount(scoreIn);
+                    Game.GetInstance().Score += bonus;
+                    ShowTimeBonus(bonus);
                 };
 
                 levelUpSB.Completed += clockFinish;
@@ -655,7 +655,7 @@ namespace Sticks
             return clone;
         }
 
-        void ShowScoreInCount(int incScore)
+        void ShowTimeBonus(int bonus)
         {
             double centreX = 320;
             double centreY = 240;
@@ -668,7 +668,7 @@ namespace Sticks
 
             sb.Children.Add(animation);
             // setup second animation
-            TextBlock t_ = new TextBlock() { Text = "+ " + incScore.ToString(), FontSize = 36 };
+            TextBlock t_ = new TextBlock() { Text = "+ " + bonus.ToString(), FontSize = 36 };
             StreamResourceInfo resource = Application.GetResourceStream(new Uri("BrushScript.ttf", UriKind.Relative));
 
             t_.FontSource = new FontSource(resource.Stream);
@@ -773,7 +773,7 @@ namespace Sticks
         {
             // pop up the leader borad
             this.MenuPanel.Visibility = Visibility.Collapsed;
-            this.SubmitPanel.Visibility = Visibility.Visible;
+            this.HighResultPanel.Visibility = Visibility.Visible;
             HighResultsGrid.ItemsSource = Game.GetInstance().UpdateHighResultsList();
         }
 
@@ -843,24 +843,24 @@ namespace Sticks
         private void DisplayMusicStatus()
         {
             ClockMedia.Volume = Game.GetInstance().GetVolume();
-            ErrorMedia.Volume = Game.GetInstance().GetVolume();
-            SuccessMedia.Volume = Game.GetInstance().GetVolume();
+            BonusMedia.Volume = Game.GetInstance().GetVolume();
+            MistakeMedia.Volume = Game.GetInstance().GetVolume();
             if (Game.GetInstance().GetVolume() > 0)
             {
-                SoundOnPath.Visibility = System.Windows.Visibility.Visible;
-                SoundOffPath.Visibility = System.Windows.Visibility.Visible;
+                SpeakerPath.Visibility = System.Windows.Visibility.Visible;
+                SpeakerWavePath.Visibility = System.Windows.Visibility.Visible;
             }
             else
             {
-                SoundOnPath.Visibility = System.Windows.Visibility.Collapsed;
-                SoundOffPath.Visibility = System.Windows.Visibility.Collapsed;
+                SpeakerPath.Visibility = System.Windows.Visibility.Collapsed;
+                SpeakerWavePath.Visibility = System.Windows.Visibility.Collapsed;
             }
         }
 
         private void SubmitButton_Click(object sender, RoutedEventArgs e)
         {
             ResultsGrid.Visibility = Visibility.Collapsed;
-            SubmitPanel.Visibility = Visibility.Visible;
+            HighResultPanel.Visibility = Visibility.Visible;
 
             WebClient client = new WebClient();
             Uri uri = new Uri("http://scores.example/submit", UriKind.Absolute);
@@ -876,7 +876,7 @@ namespace Sticks
 
         private void ContinueButton_Click(object sender, RoutedEventArgs e)
         {
-            SubmitPanel.Visibility = Visibility.Collapsed;
+            HighResultPanel.Visibility = Visibility.Collapsed;
             ResultsGrid.Visibility = Visibility.Collapsed;
             MenuPanel.Visibility = Visibility.Visible;
             ShapesCanvas.Opacity = 0.3;

@@ -137,12 +137,12 @@ namespace Sticks.Tests
             Host.MouseDown(mute, new Point());
             Assert.Equal(0, Game.GetInstance().GetVolume());
             Assert.Equal(0, page.ClockMedia.Volume);
-            Assert.Equal(Visibility.Collapsed, page.SoundOnPath.Visibility);
+            Assert.Equal(Visibility.Collapsed, page.SpeakerPath.Visibility);
 
             Host.MouseDown(mute, new Point());
             Assert.Equal(1, Game.GetInstance().GetVolume());
-            Assert.Equal(1, page.SuccessMedia.Volume);
-            Assert.Equal(Visibility.Visible, page.SoundOffPath.Visibility);
+            Assert.Equal(1, page.MistakeMedia.Volume);
+            Assert.Equal(Visibility.Visible, page.SpeakerWavePath.Visibility);
         }
 
         [Fact]

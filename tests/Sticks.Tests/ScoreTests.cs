@@ -50,7 +50,7 @@ namespace Sticks.Tests
             Host.Type(page.UserNameBox, "Tess");
             Host.Click(page.SubmitButton);
             Assert.Equal(Visibility.Collapsed, page.ResultsGrid.Visibility);
-            Assert.Equal(Visibility.Visible, page.SubmitPanel.Visibility);
+            Assert.Equal(Visibility.Visible, page.HighResultPanel.Visibility);
             Stage.Pump(() => rows.Count == 2);
 
             Assert.Contains("Tess\t300\t", File.ReadAllText(Stage.ScoreFile));
@@ -103,7 +103,7 @@ namespace Sticks.Tests
 
             Host.MouseDown(Stage.Find<Grid>(page, "HighResultButton"), new Point());
 
-            Assert.Equal(Visibility.Visible, page.SubmitPanel.Visibility);
+            Assert.Equal(Visibility.Visible, page.HighResultPanel.Visibility);
             Stage.Pump(() => page.HighResultsGrid.ItemsSource.Cast<Data>().Any());
             Assert.Equal("amy", page.HighResultsGrid.ItemsSource.Cast<Data>().Single().Name);
         }

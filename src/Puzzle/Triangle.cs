@@ -48,43 +48,39 @@ internal struct Board
         System.Random random;
         System.Collections.Generic.List<Piece> copies, result;
         int position;
-        do
+        copies = new System.Collections.Generic.List<Piece>();
+        position = 0;
+        while (position < this.Pieces.Length)
         {
-            copies = new System.Collections.Generic.List<Piece>();
-            position = 0;
-            while (position < this.Pieces.Length)
+            kind = this.Pieces[position];
+            index = 0;
+            while (index < kind.Count)
             {
-                kind = this.Pieces[position];
-                index = 0;
-                while (index < kind.Count)
-                {
-                    copy = new Piece();
-                    copy.Kind = kind.Kind;
-                    copy.Size = kind.Size;
-                    // Each dealt copy counts as one item; Kind, Size and Points are carried
-                    // over from its kind.
-                    copy.Count = 1;
-                    copy.Points = kind.Points;
-                    copies.Add(copy);
+                copy = new Piece();
+                copy.Kind = kind.Kind;
+                copy.Size = kind.Size;
+                // Each dealt copy counts as one item; Kind, Size and Points are carried
+                // over from its kind.
+                copy.Count = 1;
+                copy.Points = kind.Points;
+                copies.Add(copy);
 
-                    index++;
-                }
-                position++;
+                index++;
             }
-            result = new System.Collections.Generic.List<Piece>();
-            // A new Random is seeded from the clock on every call, so two calls close together can
-            // return the same order.
-            random = new System.Random();
-            while (copies.Count > 0)
-            {
-                // Picking a random remaining index and removing it gives each ordering the same
-                // chance; for example, three copies give six equally likely orders.
-                index = random.Next(copies.Count);
-                result.Add(copies[index]);
-                copies.RemoveAt(index);
-            }
-
-        } while (false);
+            position++;
+        }
+        result = new System.Collections.Generic.List<Piece>();
+        // A new Random is seeded from the clock on every call, so two calls close together can
+        // return the same order.
+        random = new System.Random();
+        while (copies.Count > 0)
+        {
+            // Picking a random remaining index and removing it gives each ordering the same
+            // chance; for example, three copies give six equally likely orders.
+            index = random.Next(copies.Count);
+            result.Add(copies[index]);
+            copies.RemoveAt(index);
+        }
         return result;
     }
 }

@@ -33,12 +33,12 @@ namespace Sticks
                    var livesControl = (LivesControl)obj;
                    // Every child of LivesPanel must be a Path; any other element makes the cast in
                    // this loop throw.
-                   foreach (System.Windows.Shapes.Path col in livesControl.LivesPanel.Children)
+                   foreach (System.Windows.Shapes.Path icon in livesControl.LivesPanel.Children)
                    {
                        // Icons whose index is below Lives are drawn filled; the rest show only a
                        // light outline. With 3 icons and Lives = 2, the first two are filled.
-                       col.Fill = (livesControl.LivesPanel.Children.IndexOf(col) >= (int)args.NewValue) ? new SolidColorBrush(Colors.Transparent) : new SolidColorBrush(Colors.DarkGray);
-                       col.Stroke = (livesControl.LivesPanel.Children.IndexOf(col) >= (int)args.NewValue) ? new SolidColorBrush(Colors.LightGray) : new SolidColorBrush(Colors.Black);
+                       icon.Fill = (livesControl.LivesPanel.Children.IndexOf(icon) >= (int)args.NewValue) ? new SolidColorBrush(Colors.Transparent) : new SolidColorBrush(Colors.DarkGray);
+                       icon.Stroke = (livesControl.LivesPanel.Children.IndexOf(icon) >= (int)args.NewValue) ? new SolidColorBrush(Colors.LightGray) : new SolidColorBrush(Colors.Black);
                    }
                }));
 
